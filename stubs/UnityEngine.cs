@@ -71,9 +71,14 @@ namespace UnityEngine
             set { gameObject.name = value; }
         }
 
+        internal MethodInfo FindMethod(string methodName)
+        {
+            return GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        }
+
         internal void Invoke(string methodName, params object[] args)
         {
-            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            MethodInfo method = FindMethod(methodName);
             if (method != null)
                 method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
@@ -93,7 +98,7 @@ namespace UnityEngine
     {
         public void StartCoroutine(string methodName, object value = null)
         {
-            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            MethodInfo method = FindMethod(methodName);
             Engine.Resume((IEnumerator)method.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value }));
         }
     }
