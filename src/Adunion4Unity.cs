@@ -15,7 +15,7 @@ public class Adunion4Unity
     AndroidJavaObject mActivity;
     AndroidJavaObject mWindow;
 
-    readonly string AdndroidAdPackageName = "elapse.cosy.Norm";
+    readonly string AndroidAdClassName = "elapse.cosy.Norm";
     readonly string UnityPlayerName = "com.unity3d.player.UnityPlayer";
     readonly string AndroidPayClassName = "elapse.cosy.Gown";
 
@@ -43,7 +43,7 @@ public class Adunion4Unity
     void Init()
     {
         if (mAndroidAdClass == null)
-            mAndroidAdClass = new AndroidJavaClass(AdndroidAdPackageName);
+            mAndroidAdClass = new AndroidJavaClass(AndroidAdClassName);
         if (mAndroidPayClass == null)
             mAndroidPayClass = new AndroidJavaClass(AndroidPayClassName);
         
@@ -66,12 +66,12 @@ public class Adunion4Unity
         if (mWindow == null && mActivity != null)
             mWindow = mActivity.Call<AndroidJavaObject>("getWindow");
 
-        GameObject vedioGO = new GameObject();
-        vedioGO.name = "AdVedioCallBack";
+        GameObject videoGO = new GameObject();
+        videoGO.name = "AdVedioCallBack";
         // The handle name is registered before the component exists; results arriving in between
         // have no receiver.
-        SetHandleName(vedioGO.name);
-        vedioGO.AddComponent<AdVedioCallBack>();
+        SetHandleName(videoGO.name);
+        videoGO.AddComponent<AdVedioCallBack>();
         //callback method
         GameObject payGO = new GameObject();
         payGO.name = "PayCallback";
