@@ -204,14 +204,12 @@ public class Adunion4Unity
     }
 
     /// <summary>
-    /// Milliseconds since 1970 taken from local time, not UTC: one tick is 100 ns, so dividing by
-    /// 10000 and then by 1000 gives milliseconds scaled down again to seconds. For example, 10
-    /// seconds is 100000000 ticks, and 100000000 / 1000 / 10000 = 10.
+    /// Seconds since 1970 taken from local time, not UTC.
     /// </summary>
     public long getFakeServerTime()
     {
         DateTime timeStamp = new DateTime(1970, 1, 1);
-        return (DateTime.Now - timeStamp).Ticks / 1000 / 10000; 
+        return (DateTime.Now - timeStamp).Ticks / TimeSpan.TicksPerSecond; 
     }
 
     public void Toast(string msg)
