@@ -29,12 +29,11 @@ public class AdPayCallback : MonoBehaviour {
     public void handleResult(string result)
     {
         Debug.Log("+++AdPayCallback handleResult: " + result);
-        string[] splitStr;
         // Only a result whose first field is "1" reaches the callback; it needs at least three
         // comma-separated fields.
-        if (!(string.IsNullOrEmpty(result)))
+        if (!string.IsNullOrEmpty(result))
         {
-            splitStr = result.Split(',');
+            string[] splitStr = result.Split(',');
             if (splitStr[0].Equals("1"))
             {
                 Debug.Log("+++AdPayCallback payid : " + splitStr[1]);

@@ -37,12 +37,11 @@ public class AdVedioCallBack : MonoBehaviour
     public void handleResult(string result)
     {
         Debug.Log("+++AdVedioCallBack handleResult: " + result);
-        int flag;
-        if (!(string.IsNullOrEmpty(result)))
+        if (!string.IsNullOrEmpty(result))
         {
             // Throws on any non-numeric result, so only integer strings are expected; only 1
             // counts as success.
-            flag = int.Parse(result);
+            int flag = int.Parse(result);
             if (flag == 1)
             {
                 Debug.Log("+++AdVedioCallBack");
