@@ -222,8 +222,7 @@ public class Adunion4Unity
 
     public void ShowVideoRewardDlg(int gold)
     {
-        string mg = string.Format("Congratulations! Get a double rewards, Gold: {0}", gold);
-        Toast(mg);
+        Toast(string.Format("Congratulations! Get a double rewards, Gold: {0}", gold));
          
     }
 
